@@ -1,0 +1,106 @@
+using UnityEngine;
+using UnityScript.Lang;
+using Boo.Lang.Runtime;
+using System.Collections;
+
+[System.Serializable]
+public class LookAhead : MonoBehaviour
+{
+	private RaycastHit hit;
+
+	private int numPoints;
+
+	private Transform[] lookPoints;
+
+	public LayerMask layerMask;
+
+	public bool doPathfinding;
+
+	private bool blocked;
+
+	public LookAhead()
+	{
+		doPathfinding = true;
+		blocked = false;
+	}
+
+	/// <summary>
+	/// Collects children named "LookPoint" as forward probes and hides their renderers.
+	/// </summary>
+	public void Start()
+	{
+		numPoints = 0;
+		if (((MonoBehaviour)this).transform.childCount > 0)
+		{
+			lookPoints = new Transform[((MonoBehaviour)this).transform.childCount];
+			IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(((MonoBehaviour)this).GetComponentsInChildren(typeof(Transform)));
+			while (enumerator.MoveNext())
+			{
+				object current = enumerator.Current;
+				if (RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(RuntimeServices.GetProperty(current, "gameObject"), "name"), "LookPoint"))
+				{
+					object obj = RuntimeServices.GetProperty(current, "gameObject");
+					object obj2 = RuntimeServices.GetProperty(obj, "renderer");
+					lookPoints[(numPoints += 1) - 1] = (Transform)RuntimeServices.Coerce(current, typeof(Transform));
+					UnityRuntimeServices.Update(enumerator, current);
+					bool value = false;
+					RuntimeServices.SetProperty(obj2, "enabled", value);
+					UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[]
+					{
+						new UnityRuntimeServices.MemberValueTypeChange(obj, "renderer", obj2),
+						new UnityRuntimeServices.MemberValueTypeChange(current, "gameObject", obj)
+					});
+					UnityRuntimeServices.Update(enumerator, current);
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Any opaque texel under a probe slows the enemy at twice the normal rate and may start a
+	/// detour; later probes are skipped.
+	/// </summary>
+	public void Update()
+	{
+		int num = 0;
+		while (num < numPoints)
+		{
+			if (Physics.Raycast(lookPoints[num].position + Vector3.up, -Vector3.up, out hit, 4f, (int)layerMask))
+			{
+				Texture2D texture = (Texture2D)hit.collider.renderer.material.mainTexture;
+				// A texture not in ARGB32 ends this frame's checks without marking the way
+				// blocked.
+				if (texture.format != TextureFormat.ARGB32)
+				{
+					return;
+				}
+				Vector2 textureCoord = hit.textureCoord;
+				if (texture.GetPixel((int)(textureCoord.x * texture.width), (int)(textureCoord.y * texture.height)).a != 0f)
+				{
+					((MonoBehaviour)this).SendMessage("SlowDown", 2);
+					if (doPathfinding)
+					{
+						((MonoBehaviour)this).SendMessage("FindPath");
+					}
+					blocked = true;
+					return;
+				}
+			}
+			num++;
+		}
+		// Speeds up again only on the first clear frame after being blocked, so SpeedUp is not
+		// sent every frame.
+		if (blocked)
+		{
+			blocked = false;
+			((MonoBehaviour)this).SendMessage("SpeedUp", 1);
+		}
+	}
+
+	public void Disable()
+	{
+		((Behaviour)this).enabled = false;
+	}
+
+	public void Main() {}
+}
