@@ -276,8 +276,10 @@ public class LevelEditor : MonoBehaviour
         CheckSurroundingWallCells(x, z, index);
 
         // Tiles are found by their "x.z" name, which must match the one PutTile gives.
+        // The name is freed at once: Destroy waits for the end of the frame, and a tile put in
+        // this cell meanwhile must be the one that is found.
         GameObject tileToDelete = GameObject.Find(x + "." + z);
-        if (tileToDelete) Destroy(tileToDelete);
+        if (tileToDelete) { tileToDelete.name = ""; Destroy(tileToDelete); }
     }
 
     public void PutTile(int x, int z, int index)
