@@ -57,18 +57,12 @@ static class Program
         });
     }
 
-    static T Sphere<T>(GameObject owner, float radius, bool isTrigger = false) where T : Collider
-    {
-        var collider = owner.AddComponent<SphereCollider>();
-        collider.radius = radius;
-        collider.isTrigger = isTrigger;
-        return collider as T;
-    }
-
     static GameObject Prefab(string name, string tag, float radius, bool isTrigger = false)
     {
         var prefab = new GameObject(name) { tag = tag };
-        Sphere<SphereCollider>(prefab, radius, isTrigger);
+        var collider = prefab.AddComponent<SphereCollider>();
+        collider.radius = radius;
+        collider.isTrigger = isTrigger;
         return prefab;
     }
 

@@ -7,12 +7,10 @@ public class EnemyTests
 {
     readonly Run run = new Run();
 
-    string[] Game(string input, params string[] level) => Run.Screens(run.Host(input, "game", run.Level(level)), "Level");
-
     [Fact]
     public void EnemyWakesWhenTheShipComesTurnsToItAndShoots()
     {
-        var screens = Game("wait 20\naxis Horizontal 1\nwait 15\naxis Horizontal 0\nhold Thrust\nwait 10\nrelease Thrust\nwait 14\nshow\nwait 38\nshow\nwait\nshow\nwait\nshow\n",
+        var screens = run.Game("wait 20\naxis Horizontal 1\nwait 15\naxis Horizontal 0\nhold Thrust\nwait 10\nrelease Thrust\nwait 14\nshow\nwait 38\nshow\nwait\nshow\nwait\nshow\n",
             "!!!!!!!!!!!!", "!          !", "!)   *     !", "!          !", "!!!!!!!!!!!!");
         Assert.Contains("\nEnemy(Clone) (20, 0, -8) rot 0\n", screens[1]);
         // At moveSpeed 5.5 it goes 0.11 a frame, and the shot comes 0.75 s after waking, 1.1 ahead.
@@ -26,7 +24,7 @@ public class EnemyTests
     [Fact]
     public void BlockedEnemyStopsShootingAndGoesAroundTheWall()
     {
-        var screens = Game("wait 50\nshow\nwait 100\nshow\nwait 30\nshow\n",
+        var screens = run.Game("wait 50\nshow\nwait 100\nshow\nwait 30\nshow\n",
             "!!!!!!!!!", "!       !", "!   !   !", "!  )! * !", "!   !   !", "!       !", "!!!!!!!!!");
         var (x, z, _) = Run.Where(screens[1], "Enemy(Clone)");
         Assert.True(x > 20 && z > -12.5 && z < -11.5);
@@ -60,7 +58,7 @@ public class EnemyTests
     [Fact]
     public void EnemyStopsAndSleepsWhenTheShipDies()
     {
-        var screens = Game("wait 160\nshow\nwait 20\nshow\n", "!!!!!!!!!!!!", "!          !", "!)  *      !", "!          !", "!!!!!!!!!!!!");
+        var screens = run.Game("wait 160\nshow\nwait 20\nshow\n", "!!!!!!!!!!!!", "!          !", "!)  *      !", "!          !", "!!!!!!!!!!!!");
         Assert.DoesNotContain("Ship(Clone)", screens[1]);
         Assert.Equal(Run.Where(screens[1], "Enemy(Clone)"), Run.Where(screens[2], "Enemy(Clone)"));
         Assert.Equal(1, Run.Plays(screens, 3));
@@ -69,7 +67,7 @@ public class EnemyTests
     [Fact]
     public void EnemyHitByAShotExplodesWithItsTrigger()
     {
-        var screens = Game("hold Fire1\nwait 60\nshow\n", GameTests.Column("*   )"));
+        var screens = run.Game("hold Fire1\nwait 60\nshow\n", Run.Column("*   )"));
         Assert.Single(screens[1].Split('\n'), line => line.StartsWith("Explosion(Clone)"));
         Assert.DoesNotContain("Enemy", screens[1]);
     }
@@ -77,7 +75,7 @@ public class EnemyTests
     [Fact]
     public void SimpleEnemyChasesTheShipAndStopsWhenItLeaves()
     {
-        var screens = Game("wait 10\nshow\nhold Thrust\nwait 60\nshow\nwait 20\nshow\n", GameTests.Column("        ) +"));
+        var screens = run.Game("wait 10\nshow\nhold Thrust\nwait 60\nshow\nwait 20\nshow\n", Run.Column("        ) +"));
         Assert.Contains("\nSimpleEnemy(Clone) (4, 0, -42.9) rot 0\n", screens[1]);
         Assert.Contains("\nSimpleEnemy(Clone) (4, 0, -36.74) rot 0\n", screens[2]);
         Assert.Contains("\nSimpleEnemy(Clone) (4, 0, -36.74) rot 0\n", screens[3]);
@@ -86,7 +84,7 @@ public class EnemyTests
     [Fact]
     public void SimpleEnemyHitByAShotExplodesOnce()
     {
-        var screens = Game("wait 10\nshow\nhold Fire1\nwait 40\nshow\n", GameTests.Column("+  )"));
+        var screens = run.Game("wait 10\nshow\nhold Fire1\nwait 40\nshow\n", Run.Column("+  )"));
         Assert.Contains("\nSimpleEnemy(Clone) (4, 0, -5.1) rot 180\n", screens[1]);
         Assert.Single(screens[2].Split('\n'), line => line.StartsWith("Explosion(Clone)"));
         Assert.DoesNotContain("SimpleEnemy", screens[2]);
@@ -95,7 +93,7 @@ public class EnemyTests
     [Fact]
     public void TurretTurnsToTheShipAndFiresUntilItLeaves()
     {
-        var screens = Game("wait 2\nshow\nwait 50\nshow\nwait 50\nshow\nwait 50\nshow\nwait 50\nshow\n", "!!!!!!!!!", "!       !", "!  )  , !", "!       !", "!!!!!!!!!");
+        var screens = run.Game("wait 2\nshow\nwait 50\nshow\nwait 50\nshow\nwait 50\nshow\nwait 50\nshow\n", "!!!!!!!!!", "!       !", "!  )  , !", "!       !", "!!!!!!!!!");
         Assert.Contains("\nTurret(Clone) (24, 0, -8) rot 357.3\n", screens[1]);
         Assert.Contains("\nBullet(Clone) (23.81, 0, -4) rot 357.3 ", screens[1]);
         Assert.Contains("\nTurret(Clone) (24, 0, -8) rot 289\n", screens[2]);
@@ -107,7 +105,7 @@ public class EnemyTests
     [Fact]
     public void OnlyAShotDestroysTheTurret()
     {
-        var screens = Game("hold Thrust\nwait 100\nrelease Thrust\nshow\nwait 200\nhold Fire1\nwait 60\nshow\n", GameTests.Column(" ,     )"));
+        var screens = run.Game("hold Thrust\nwait 100\nrelease Thrust\nshow\nwait 200\nhold Fire1\nwait 60\nshow\n", Run.Column(" ,     )"));
         Assert.Contains("\nTurret(Clone) (4, 0, -8) ", screens[1]);
         Assert.DoesNotContain("Ship(Clone)", screens[1]);
         Assert.DoesNotContain("Turret", screens[2]);

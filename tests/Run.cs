@@ -27,13 +27,16 @@ public class Run
         return output;
     }
 
-    /// <summary>Writes a level in the editor's format from its rows, border included, and returns its path.</summary>
-    public string Level(params string[] rows)
+    /// <summary>Runs the game on a level in the editor's format, written from its rows, border included.</summary>
+    public string[] Game(string input, params string[] rows)
     {
         string path = Path.Combine(Folder, "test.txt");
         File.WriteAllText(path, $"2DShooter level file\n{rows[0].Length - 2},{rows.Length - 2},1,1\n{string.Concat(rows)}\n{new string(' ', rows.Length * rows[0].Length)}\n");
-        return path;
+        return Screens(Host(input, "game", path), "Level");
     }
+
+    /// <summary>A corridor one cell wide that runs north, a cell a character from the top, walled all round.</summary>
+    public static string[] Column(string cells) => cells.Select(c => $"!{c}!").Prepend("!!!").Append("!!!").ToArray();
 
     /// <summary>How many `play CLIP` lines came before the screen.</summary>
     public static int Plays(string[] screens, int screen, string clip = "shot") => screens.Take(screen).Sum(s => Regex.Matches(s, "\nplay " + clip).Count);
