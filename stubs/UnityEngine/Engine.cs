@@ -64,7 +64,7 @@ namespace UnityEngine
             for (bool any = true; any;)
             {
                 any = false;
-                foreach (var behaviour in Behaviours().Where(b => b.enabled && !b.started))
+                foreach (var behaviour in Components<MonoBehaviour>().Where(b => b.enabled && !b.started))
                 {
                     behaviour.started = any = true;
                     Call(behaviour, "Start");
@@ -84,8 +84,8 @@ namespace UnityEngine
                 }
             }
             Each("LateUpdate");
-            var cameras = objects.Select(o => o.GetComponent<Camera>()).Where(c => c != null && c.enabled).ToList();
-            foreach (var renderer in objects.Select(o => o.renderer).Where(r => r != null && r.enabled).ToList())
+            var cameras = Components<Camera>().Where(c => c.enabled).ToList();
+            foreach (var renderer in Components<Renderer>().Where(r => r.enabled))
             {
                 bool seen = cameras.Any(c => c.Sees(renderer.transform.position));
                 if (renderer.seen && !seen) Send(renderer.gameObject, "OnBecameInvisible", null, false);
@@ -113,14 +113,15 @@ namespace UnityEngine
             loaded = building = true;
             levels[level]();
             building = false;
-            foreach (var behaviour in Behaviours()) Call(behaviour, "Awake");
+            foreach (var behaviour in Components<MonoBehaviour>()) Call(behaviour, "Awake");
         }
 
-        static List<MonoBehaviour> Behaviours() => objects.SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
+        /// <summary>The components of that kind in the scene, as they stand now.</summary>
+        internal static List<T> Components<T>() => objects.SelectMany(o => o.components).OfType<T>().ToList();
 
         static void Each(string method)
         {
-            foreach (var behaviour in Behaviours())
+            foreach (var behaviour in Components<MonoBehaviour>())
                 if (behaviour.enabled && behaviour.started && !behaviour.destroyed) Call(behaviour, method);
         }
 

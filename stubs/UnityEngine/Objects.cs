@@ -38,7 +38,7 @@ namespace UnityEngine
         public static void Destroy(Object obj) => Engine.doomed.Add((GameObject)obj);
 
         public static Object FindObjectOfType(Type type) =>
-            Engine.objects.SelectMany(o => o.components).FirstOrDefault(type.IsInstanceOfType);
+            Engine.Components<Component>().FirstOrDefault(type.IsInstanceOfType);
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }

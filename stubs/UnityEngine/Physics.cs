@@ -60,14 +60,12 @@ namespace UnityEngine
             ignored.Add((b, a));
         }
 
-        internal static IEnumerable<Collider> Colliders() => Engine.objects.SelectMany(o => o.components).OfType<Collider>().ToList();
-
         /// <summary>Moves the bodies, then tells both objects of each touching pair where one has a body.</summary>
         internal static void Step()
         {
-            foreach (var body in Engine.objects.SelectMany(o => o.components).OfType<Rigidbody>().ToList())
+            foreach (var body in Engine.Components<Rigidbody>())
                 body.transform.position += body.velocity * Time.deltaTime;
-            var colliders = Colliders().Select(c => (collider: c, body: c.rigidbody != null)).ToList();
+            var colliders = Engine.Components<Collider>().Select(c => (collider: c, body: c.rigidbody != null)).ToList();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
@@ -117,7 +115,7 @@ namespace UnityEngine
             hitInfo = default;
             direction = direction * (1 / direction.magnitude);
             float nearest = distance;
-            foreach (var collider in Colliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0))
+            foreach (var collider in Engine.Components<Collider>().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0))
             {
                 Vector3 from = origin - collider.transform.position, half = collider.HalfSize;
                 float enter = 0, exit = nearest;
