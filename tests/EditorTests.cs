@@ -83,7 +83,7 @@ public class EditorTests
     public void SetSizeRebuildsTheLevelAtTheNewSize()
     {
         string screen = Editor("field 0 12\nfield 1 9\nclick Set size\nwait\nwait\nshow\n")[1];
-        Assert.Equal(20 * 15 - 12 * 9, screen.Split('\n').Count(line => char.IsDigit(line.FirstOrDefault())));
+        Assert.Equal(20 * 15 - 12 * 9, Run.Count(screen, "0"));
         Assert.Matches(@"\n16\.5 \(160, 0, -50\) rot 270 material Wall[27] ", screen);
         Assert.Contains("\nfield 12\nlabel x\nfield 9\n", screen);
     }
@@ -104,7 +104,7 @@ public class EditorTests
     {
         string screen = Editor(Press(13, 13) + "click Clear\nwait\nwait\nshow\n")[1];
         Assert.DoesNotContain("\n13.13 ", screen);
-        Assert.Equal(28 * 26 - 20 * 20, screen.Split('\n').Count(line => char.IsDigit(line.FirstOrDefault())));
+        Assert.Equal(28 * 26 - 20 * 20, Run.Count(screen, "0"));
     }
 
     [Fact]

@@ -68,7 +68,7 @@ public class EnemyTests
     public void EnemyHitByAShotExplodesWithItsTrigger()
     {
         var screens = run.Game("hold Fire1\nwait 60\nshow\n", Run.Column("*   )"));
-        Assert.Single(screens[1].Split('\n'), line => line.StartsWith("Explosion(Clone)"));
+        Assert.Equal(1, Run.Count(screens[1], "Explosion(Clone)"));
         Assert.DoesNotContain("Enemy", screens[1]);
     }
 
@@ -86,7 +86,7 @@ public class EnemyTests
     {
         var screens = run.Game("wait 10\nshow\nhold Fire1\nwait 40\nshow\n", Run.Column("+  )"));
         Assert.Contains("\nSimpleEnemy(Clone) (4, 0, -5.1) rot 180\n", screens[1]);
-        Assert.Single(screens[2].Split('\n'), line => line.StartsWith("Explosion(Clone)"));
+        Assert.Equal(1, Run.Count(screens[2], "Explosion(Clone)"));
         Assert.DoesNotContain("SimpleEnemy", screens[2]);
     }
 
@@ -109,6 +109,6 @@ public class EnemyTests
         Assert.Contains("\nTurret(Clone) (4, 0, -8) ", screens[1]);
         Assert.DoesNotContain("Ship(Clone)", screens[1]);
         Assert.DoesNotContain("Turret", screens[2]);
-        Assert.Equal(2, screens[2].Split('\n').Count(line => line.StartsWith("Explosion(Clone)")));
+        Assert.Equal(2, Run.Count(screens[2], "Explosion(Clone)"));
     }
 }

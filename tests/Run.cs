@@ -38,6 +38,10 @@ public class Run
     /// <summary>A corridor one cell wide that runs north, a cell a character from the top, walled all round.</summary>
     public static string[] Column(string cells) => cells.Select(c => $"!{c}!").Prepend("!!!").Append("!!!").ToArray();
 
+    /// <summary>How many lines of the screen are of objects whose name starts so; a digit stands for any tile of the editor.</summary>
+    public static int Count(string screen, string start) =>
+        screen.Split('\n').Count(line => start == "0" ? char.IsDigit(line.FirstOrDefault()) : line.StartsWith(start));
+
     /// <summary>How many `play CLIP` lines came before the screen.</summary>
     public static int Plays(string[] screens, int screen, string clip = "shot") => screens.Take(screen).Sum(s => Regex.Matches(s, "\nplay " + clip).Count);
 

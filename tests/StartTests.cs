@@ -12,7 +12,7 @@ public class StartTests
     public void EditorStartsWithFreshLevelAndPanels()
     {
         string output = run.Host("wait\nshow\n", "editor");
-        Assert.Equal(28 * 26 - 20 * 20, output.Split('\n').Count(line => char.IsDigit(line.FirstOrDefault())));
+        Assert.Equal(28 * 26 - 20 * 20, Run.Count(output, "0"));
         Assert.Contains("\n3.2 (30, 0, -20) rot 0 material Wall1 ", output);
         Assert.Matches(@"5\.2 \(50, 0, -20\) rot 180 material Wall[27] ", output);
         Assert.Matches(@"3\.5 \(30, 0, -50\) rot 90 material Wall[27] ", output);
@@ -43,7 +43,7 @@ public class StartTests
             Assert.Equal(wall ? Manager.wall : Manager.space, Manager.levelBase[i]);
             if (wall) Assert.Contains($"\nWall(Clone) ({i % w * 4}, 0, {-(i / w) * 4}) rot {(level[3][i] - 32) * 90} material Wall{tile} ", screen);
         }
-        Assert.Equal(level[2].Count(c => c > ' ' && c <= '('), screen.Split('\n').Count(line => line.StartsWith("Wall(Clone)")));
+        Assert.Equal(level[2].Count(c => c > ' ' && c <= '('), Run.Count(screen, "Wall(Clone)"));
         foreach (var line in new[] { "Ship(Clone) (24, 0, -24) ", "Main Camera (24, 30, -24) ", "Enemy(Clone) (68, 0, -40) ", "EnemyTrigger(Clone) (68, 0, -40) ",
             "SimpleEnemy(Clone) (48, 0, -20) ", "SimpleEnemyTrigger(Clone) (48, 0, -20) ", "Turret(Clone) (72, 0, -16) ", "SavePoint(Clone) (52, 0, -44) ", "FPS " })
             Assert.Contains("\n" + line, screen);
