@@ -25,13 +25,14 @@ public class FPSCounter : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Averages the instantaneous frame rate over updateInterval seconds, scaled by timeScale so it
-	/// reads zero while paused.
+	/// Averages the instantaneous frame rate over updateInterval seconds of real time, scaled by
+	/// timeScale so it reads zero while paused.
 	/// </summary>
 	public void Update()
 	{
-		timeleft -= Time.deltaTime;
-		accum += Time.timeScale / Time.deltaTime;
+		timeleft -= Time.unscaledDeltaTime;
+		// While paused deltaTime is zero, and the frame adds zero.
+		accum += Time.deltaTime > 0f ? Time.timeScale / Time.deltaTime : 0f;
 		frames++;
 		if (!(timeleft > 0f))
 		{

@@ -106,10 +106,11 @@ public class LevelEditor : MonoBehaviour
             if (tileLine == null) return;
             for(int i=0; i<totalSize; i  ++)
             {
-                // Each cell is stored as one char offset by 32, so code 33 reads back as tile 1. A
-                // line shorter than totalSize throws here, outside any catch.
+                // Each cell is stored as one char offset by 32, so code 33 reads back as tile 1.
+                // ReadFile has checked that both lines hold totalSize cells.
                 tileData[i] = Convert.ToInt32(tileLine[i]) - 32;
                 rotations[i] = Convert.ToInt32(rotationLine[i]) - 32;
+                if (tileData[i] == shipMaterial + 1) shipPlaced = true;
             }
         }
         else
@@ -410,7 +411,7 @@ public class LevelEditor : MonoBehaviour
     {
         try
         {
-            System.IO.StreamReader file = new System.IO.StreamReader("level01.txt");
+            using System.IO.StreamReader file = new System.IO.StreamReader("level01.txt");
 
             string line = file.ReadLine();
             // The header string and the four-value line must match what SaveData writes.
@@ -427,11 +428,16 @@ public class LevelEditor : MonoBehaviour
 
             tileLine = file.ReadLine(); 
             rotationLine = file.ReadLine();
+            // Each grid line holds a character for every cell, the borders included.
+            int cells = (levelSizeW + sideBorder * 2) * (levelSizeL + topBorder * 2);
+            if (tileLine == null || rotationLine == null || tileLine.Length < cells || rotationLine.Length < cells) throw new Exception("Invalid data");
             file.Close();
             
         }
         catch (Exception)
         {
+            // Start then builds a fresh level, and later reloads do not try the file again.
+            loadLevel = false;
             Alert("Loading failed!");
             return;
         }

@@ -25,15 +25,15 @@ public class RaycastCheck : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Collects children named "RaycastPoint" and hides their renderers; the array is sized to
-	/// childCount, so numPoints never exceeds it.
+	/// Collects children named "RaycastPoint", at any depth, and hides their renderers; the array
+	/// is sized to every transform below, so numPoints never exceeds it.
 	/// </summary>
 	public void Start()
 	{
 		numPoints = 0;
 		if (((MonoBehaviour)this).transform.childCount > 0)
 		{
-			raycastPoints = new Transform[((MonoBehaviour)this).transform.childCount];
+			raycastPoints = new Transform[((MonoBehaviour)this).GetComponentsInChildren(typeof(Transform)).Length];
 			IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(((MonoBehaviour)this).GetComponentsInChildren(typeof(Transform)));
 			while (enumerator.MoveNext())
 			{

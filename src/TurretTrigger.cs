@@ -43,16 +43,18 @@ public class TurretTrigger : UnityEngine.MonoBehaviour
 
     public virtual void OnTriggerStay(UnityEngine.Collider other)
     {
-        // Runs every physics step for any collider inside, not only the player.
+        // Runs every physics step for any collider inside; only the player is aimed at.
+        if (@other.tag != "Player")
+            return;
         UnityEngine.Quaternion targetRotation = UnityEngine.Quaternion.LookRotation(@other.transform.position - this.turret.position);
         // Eases toward the target instead of snapping; a higher rotateSpeed turns faster.
         this.turret.rotation = UnityEngine.Quaternion.Slerp(this.turret.rotation, targetRotation, UnityEngine.Time.deltaTime * this.rotateSpeed);
     }
 
-    public virtual void OnTriggerExit()
+    public virtual void OnTriggerExit(UnityEngine.Collider other)
     {
-        // Only cancels when firing was started, so exits by non-player colliders do nothing.
-        if (!this.shooting)
+        // Only the player's exit cancels firing that was started.
+        if (!this.shooting || @other.tag != "Player")
             return;
         this.CancelInvoke("Shoot");
         this.shooting = false;

@@ -132,18 +132,23 @@ public class EditorTests
     public void LoadRebuildsTheSavedLevel()
     {
         var screens = Editor(Press(13, 13) + "click ship\nwait\n" + Press(15, 13) + "click Save\nwait\nclick OK\nwait\nshow\n"
-            + "field 0 12\nfield 1 9\nclick Set size\nwait\nclick Load\nwait\nwait\nshow\n");
+            + "field 0 12\nfield 1 9\nclick Set size\nwait\nclick Load\nwait\nwait\nclick ship\nwait\n" + Press(17, 13) + "show\n");
         string[] Objects(string screen) => screen.Substring(0, screen.IndexOf("\nwindow")).Split('\n').Order().ToArray();
         Assert.Equal(Objects(screens[1]), Objects(screens[2]));
         Assert.Contains("\n" + Fields20 + "button Set size\nbutton Load\nbutton Save\nwindow File loaded ", screens[2]);
     }
 
     [Fact]
-    public void LoadOfAMissingOrForeignFileFails()
+    public void LoadOfAMissingOrForeignFileFailsToAFreshLevel()
     {
-        Assert.Contains("\nwindow Loading failed! ", Editor("click Load\nwait\nwait\nshow\n")[1]);
-        File.WriteAllText(Path.Combine(run.Folder, "level01.txt"), "Another file\n20,20,4,3\n");
-        Assert.Contains("\nwindow Loading failed! ", Editor("click Load\nwait\nwait\nshow\n")[1]);
+        foreach (string file in new[] { null, "Another file\n20,20,4,3\n" })
+        {
+            if (file != null) File.WriteAllText(Path.Combine(run.Folder, "level01.txt"), file);
+            var screens = Editor("click Load\nwait\nwait\nshow\nclick OK\nfield 0 12\nfield 1 9\nclick Set size\nwait\nwait\nshow\n");
+            Assert.Contains("\nwindow Loading failed! ", screens[1]);
+            Assert.Equal(28 * 26 - 20 * 20, Run.Count(screens[1], "0"));
+            Assert.Equal(20 * 15 - 12 * 9, Run.Count(screens[2], "0"));
+        }
     }
 
     [Fact]

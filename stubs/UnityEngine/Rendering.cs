@@ -127,6 +127,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => 0.02f;
+        public static float unscaledDeltaTime => 0.02f;
         public static float time => (float)(Engine.frame * 0.02);
         public static float timeScale => 1;
     }
