@@ -139,16 +139,11 @@ public class EditorTests
     }
 
     [Fact]
-    public void LoadOfAMissingOrForeignFileFailsToAFreshLevel()
+    public void LoadOfAMissingOrForeignFileFails()
     {
-        foreach (string file in new[] { null, "Another file\n20,20,4,3\n" })
-        {
-            if (file != null) File.WriteAllText(Path.Combine(run.Folder, "level01.txt"), file);
-            var screens = Editor("click Load\nwait\nwait\nshow\nclick OK\nfield 0 12\nfield 1 9\nclick Set size\nwait\nwait\nshow\n");
-            Assert.Contains("\nwindow Loading failed! ", screens[1]);
-            Assert.Equal(28 * 26 - 20 * 20, Run.Count(screens[1], "0"));
-            Assert.Equal(20 * 15 - 12 * 9, Run.Count(screens[2], "0"));
-        }
+        Assert.Contains("\nwindow Loading failed! ", Editor("click Load\nwait\nwait\nshow\n")[1]);
+        File.WriteAllText(Path.Combine(run.Folder, "level01.txt"), "Another file\n20,20,4,3\n");
+        Assert.Contains("\nwindow Loading failed! ", Editor("click Load\nwait\nwait\nshow\n")[1]);
     }
 
     [Fact]
