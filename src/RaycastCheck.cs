@@ -33,8 +33,9 @@ public class RaycastCheck : MonoBehaviour
 		numPoints = 0;
 		if (((MonoBehaviour)this).transform.childCount > 0)
 		{
-			raycastPoints = new Transform[((MonoBehaviour)this).GetComponentsInChildren(typeof(Transform)).Length];
-			IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(((MonoBehaviour)this).GetComponentsInChildren(typeof(Transform)));
+			Component[] transforms = ((MonoBehaviour)this).GetComponentsInChildren(typeof(Transform));
+			raycastPoints = new Transform[transforms.Length];
+			IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(transforms);
 			while (enumerator.MoveNext())
 			{
 				object current = enumerator.Current;
