@@ -15,7 +15,7 @@ public class BulletControl : MonoBehaviour
 	{
 		// Bullets skip collisions with every other bullet present at spawn, so crossing shots
 		// never destroy each other.
-		GameObject[] gameObjectArray = (GameObject[])GameObject.FindGameObjectsWithTag("bullet");
+		GameObject[] gameObjectArray = GameObject.FindGameObjectsWithTag("bullet");
 		int num = 0;
 		GameObject[] gameObjectArray2 = gameObjectArray;
 		int length = gameObjectArray2.Length;
@@ -23,22 +23,22 @@ public class BulletControl : MonoBehaviour
 		{
 			if (gameObjectArray2[num] != gameObject)
 			{
-				Physics.IgnoreCollision((Collider)((MonoBehaviour)this).collider, (Collider)gameObjectArray2[num].collider);
+				Physics.IgnoreCollision(collider, gameObjectArray2[num].collider);
 			}
 			num++;
 		}
 		// Bullets also pass through every enemy trigger zone; otherwise entering a zone would fire
 		// OnCollisionEnter and destroy the bullet.
-		GameObject[] gameObjectArray3 = (GameObject[])GameObject.FindGameObjectsWithTag("trigger");
+		GameObject[] gameObjectArray3 = GameObject.FindGameObjectsWithTag("trigger");
 		int num2 = 0;
 		GameObject[] gameObjectArray4 = gameObjectArray3;
 		int length2 = gameObjectArray4.Length;
 		while (num2 < length2)
 		{
-			Physics.IgnoreCollision((Collider)((MonoBehaviour)this).collider, (Collider)gameObjectArray4[num2].collider);
+			Physics.IgnoreCollision(collider, gameObjectArray4[num2].collider);
 			num2++;
 		}
-		AudioSource.PlayClipAtPoint(shootSound, ((MonoBehaviour)this).transform.position);
+		AudioSource.PlayClipAtPoint(shootSound, transform.position);
 	}
 
 	/// <summary>

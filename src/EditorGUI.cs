@@ -51,21 +51,21 @@ public class EditorGUI : UnityEngine.MonoBehaviour
     public virtual void Awake()
     {
         EditorGUI.whichTile = 0;
-        this.iconNum = ((System.Array)this.icons).Length;
+        this.iconNum = this.icons.Length;
         // The extra 20 pixels leave room for the window frame around the icon row.
         this.toolbarWidth = this.iconSize * this.iconNum + 20;
         // Both panels are anchored at the bottom of the screen, with the level panel to the right
         // of the tile panel.
-        EditorGUI.iconZone = new UnityEngine.Rect((float)this.inset, (float)(Screen.height - this.iconSize - (this.inset + this.addHeight)), (float)this.toolbarWidth, (float)(this.iconSize + this.addHeight));
-        EditorGUI.levelZone = new UnityEngine.Rect((float)(this.inset * 2 + this.toolbarWidth), (float)(Screen.height - this.iconSize - (this.inset + this.addHeight)), (float)this.levelWindowWidth, (float)(this.iconSize + this.addHeight));
-        EditorGUI.alertZone = new UnityEngine.Rect((float)(Screen.width / 2 - 100), (float)(Screen.height / 2 - 25), (float)200, (float)50);
+        EditorGUI.iconZone = new UnityEngine.Rect(this.inset, Screen.height - this.iconSize - (this.inset + this.addHeight), this.toolbarWidth, this.iconSize + this.addHeight);
+        EditorGUI.levelZone = new UnityEngine.Rect(this.inset * 2 + this.toolbarWidth, Screen.height - this.iconSize - (this.inset + this.addHeight), this.levelWindowWidth, this.iconSize + this.addHeight);
+        EditorGUI.alertZone = new UnityEngine.Rect(Screen.width / 2 - 100, Screen.height / 2 - 25, 200, 50);
     }
 
     public virtual void OnGUI()
     {
         UnityEngine.GUI.skin = this.toolbarSkin;
-        EditorGUI.iconZone = UnityEngine.GUILayout.Window(0, EditorGUI.iconZone, new UnityEngine.GUI.WindowFunction(id => this.ToolbarWindow()), "Tiles", new UnityEngine.GUILayoutOption[] {});
-        EditorGUI.levelZone = UnityEngine.GUILayout.Window(1, EditorGUI.levelZone, new UnityEngine.GUI.WindowFunction(id => this.LevelWindow()), "Level", new UnityEngine.GUILayoutOption[] {});
+        EditorGUI.iconZone = UnityEngine.GUILayout.Window(0, EditorGUI.iconZone, new UnityEngine.GUI.WindowFunction(id => this.ToolbarWindow()), "Tiles");
+        EditorGUI.levelZone = UnityEngine.GUILayout.Window(1, EditorGUI.levelZone, new UnityEngine.GUI.WindowFunction(id => this.LevelWindow()), "Level");
         // Clamped after the window call so dragging can't push a panel off screen.
         EditorGUI.iconZone = this.ClampRect(EditorGUI.iconZone, Screen.width - (this.toolbarWidth + this.inset));
         EditorGUI.levelZone = this.ClampRect(EditorGUI.levelZone, Screen.width - (this.levelWindowWidth + this.inset * 2));
@@ -109,54 +109,54 @@ public class EditorGUI : UnityEngine.MonoBehaviour
 
     public virtual void ToolbarWindow()
     {
-        UnityEngine.GUILayout.Space((float)6);
+        UnityEngine.GUILayout.Space(6);
         // The toolbar index is the selected tile type.
-        EditorGUI.whichTile = UnityEngine.GUILayout.Toolbar(EditorGUI.whichTile, this.icons, (UnityEngine.GUILayoutOption[])new[] { UnityEngine.GUILayout.Width((float)(this.iconSize * this.iconNum)), UnityEngine.GUILayout.Height((float)this.iconSize) });
+        EditorGUI.whichTile = UnityEngine.GUILayout.Toolbar(EditorGUI.whichTile, this.icons, UnityEngine.GUILayout.Width(this.iconSize * this.iconNum), UnityEngine.GUILayout.Height(this.iconSize));
         // Only the top 20 pixels (the title bar) act as a drag handle, so clicks on the buttons
         // still work.
-        UnityEngine.GUI.DragWindow(new UnityEngine.Rect((float)0, (float)0, (float)10000, (float)20));
+        UnityEngine.GUI.DragWindow(new UnityEngine.Rect(0, 0, 10000, 20));
     }
 
     public virtual void LevelWindow()
     {
-        UnityEngine.GUILayout.Space((float)6);
-        if (UnityEngine.GUILayout.Button("Clear", (UnityEngine.GUILayoutOption[])new UnityEngine.GUILayoutOption[] {}))
+        UnityEngine.GUILayout.Space(6);
+        if (UnityEngine.GUILayout.Button("Clear"))
             UnityEngine.Application.LoadLevel(0);
-        UnityEngine.GUILayout.BeginHorizontal((UnityEngine.GUILayoutOption[])new UnityEngine.GUILayoutOption[] {});
+        UnityEngine.GUILayout.BeginHorizontal();
         // A length limit of 2 keeps input to at most two digits, matching the 99 cap.
-        EditorGUI.levelSizeWString = UnityEngine.GUILayout.TextField(EditorGUI.levelSizeWString, 2, (UnityEngine.GUILayoutOption[])new[] { UnityEngine.GUILayout.Width((float)22) });
-        UnityEngine.GUILayout.Label("x", (UnityEngine.GUILayoutOption[])new UnityEngine.GUILayoutOption[] {});
-        EditorGUI.levelSizeLString = UnityEngine.GUILayout.TextField(EditorGUI.levelSizeLString, 2, (UnityEngine.GUILayoutOption[])new[] { UnityEngine.GUILayout.Width((float)22) });
-        if (UnityEngine.GUILayout.Button("Set size", (UnityEngine.GUILayoutOption[])new UnityEngine.GUILayoutOption[] {}))
+        EditorGUI.levelSizeWString = UnityEngine.GUILayout.TextField(EditorGUI.levelSizeWString, 2, UnityEngine.GUILayout.Width(22));
+        UnityEngine.GUILayout.Label("x");
+        EditorGUI.levelSizeLString = UnityEngine.GUILayout.TextField(EditorGUI.levelSizeLString, 2, UnityEngine.GUILayout.Width(22));
+        if (UnityEngine.GUILayout.Button("Set size"))
             this.SetSize();
         UnityEngine.GUILayout.EndHorizontal();
         object levelEditor;
-        if (UnityEngine.GUILayout.Button("Load", (UnityEngine.GUILayoutOption[])new UnityEngine.GUILayoutOption[] {}))
+        if (UnityEngine.GUILayout.Button("Load"))
         {
             levelEditor = UnityEngine.Object.FindObjectOfType(typeof(LevelEditor));
             // Called by name, so LevelEditor must keep a LoadData method with no parameters.
             UnityRuntimeServices.Invoke(levelEditor, "LoadData", new object[] {}, typeof(UnityEngine.MonoBehaviour));
         }
-        if (UnityEngine.GUILayout.Button("Save", (UnityEngine.GUILayoutOption[])new UnityEngine.GUILayoutOption[] {}))
+        if (UnityEngine.GUILayout.Button("Save"))
         {
             levelEditor = UnityEngine.Object.FindObjectOfType(typeof(LevelEditor));
             UnityRuntimeServices.Invoke(levelEditor, "SaveData", new object[] {}, typeof(UnityEngine.MonoBehaviour));
         }
-        UnityEngine.GUI.DragWindow(new UnityEngine.Rect((float)0, (float)0, (float)10000, (float)20));
+        UnityEngine.GUI.DragWindow(new UnityEngine.Rect(0, 0, 10000, 20));
     }
 
     public virtual void AlertWindow()
     {
-        if (UnityEngine.GUI.Button(new UnityEngine.Rect(EditorGUI.alertZone.width / 2 - 20, (float)23, (float)40, (float)20), "OK"))
+        if (UnityEngine.GUI.Button(new UnityEngine.Rect(EditorGUI.alertZone.width / 2 - 20, 23, 40, 20), "OK"))
             EditorGUI.alert = false;
     }
 
     public virtual UnityEngine.Rect ClampRect(UnityEngine.Rect r, int width)
     {
-        r.x = UnityEngine.Mathf.Clamp(r.x, (float)this.inset, (float)width);
+        r.x = UnityEngine.Mathf.Clamp(r.x, this.inset, width);
         // The vertical limit keeps the panel, its icon row and a 35-pixel margin above the bottom
         // inset.
-        r.y = UnityEngine.Mathf.Clamp(r.y, (float)this.inset, (float)(Screen.height - (this.iconSize + 35 + this.inset)));
+        r.y = UnityEngine.Mathf.Clamp(r.y, this.inset, Screen.height - (this.iconSize + 35 + this.inset));
         return r;
     }
 

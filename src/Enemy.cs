@@ -68,19 +68,19 @@ public class Enemy : MonoBehaviour
 	/// </summary>
 	public void Start()
 	{
-		myTransform = ((MonoBehaviour)this).transform;
-		GameObject[] gameObjectArray = (GameObject[])GameObject.FindGameObjectsWithTag("trigger");
+		myTransform = transform;
+		GameObject[] gameObjectArray = GameObject.FindGameObjectsWithTag("trigger");
 		int num = 0;
 		GameObject[] gameObjectArray2 = gameObjectArray;
 		int length = gameObjectArray2.Length;
 		while (num < length)
 		{
-			Physics.IgnoreCollision((Collider)((MonoBehaviour)this).collider, (Collider)gameObjectArray2[num].collider);
+			Physics.IgnoreCollision(collider, gameObjectArray2[num].collider);
 			num++;
 		}
-		myTrigger = (EnemyTrigger)Object.Instantiate(trigger, ((MonoBehaviour)this).transform.position, ((MonoBehaviour)this).transform.rotation);
+		myTrigger = (EnemyTrigger)Object.Instantiate(trigger, transform.position, transform.rotation);
 		myTrigger.enemy = myTransform;
-		((Behaviour)this).enabled = false;
+		enabled = false;
 	}
 
 	/// <summary>
@@ -146,7 +146,7 @@ public class Enemy : MonoBehaviour
 
 	public void Disable()
 	{
-		((Behaviour)this).enabled = false;
+		enabled = false;
 	}
 
 	/// <summary>

@@ -35,21 +35,21 @@ public class EnemyTrigger : MonoBehaviour
 	/// </summary>
 	public void Start()
 	{
-		myTransform = ((MonoBehaviour)this).transform;
-		script = (Enemy)((Component)enemy).GetComponent(typeof(Enemy));
-		lookScript = (LookAhead)((Component)enemy).GetComponent(typeof(LookAhead));
-		shootScript = (ShootBullet)((Component)this).GetComponent(typeof(ShootBullet));
-		GameObject[] gameObjectArray = (GameObject[])GameObject.FindGameObjectsWithTag("enemy");
+		myTransform = transform;
+		script = (Enemy)enemy.GetComponent(typeof(Enemy));
+		lookScript = (LookAhead)enemy.GetComponent(typeof(LookAhead));
+		shootScript = (ShootBullet)GetComponent(typeof(ShootBullet));
+		GameObject[] gameObjectArray = GameObject.FindGameObjectsWithTag("enemy");
 		int num = 0;
 		GameObject[] gameObjectArray2 = gameObjectArray;
 		int length = gameObjectArray2.Length;
 		while (num < length)
 		{
 			// The zone ignores enemy bodies so enemies moving through it do not touch it.
-			Physics.IgnoreCollision((Collider)((MonoBehaviour)this).collider, (Collider)gameObjectArray2[num].collider);
+			Physics.IgnoreCollision(collider, gameObjectArray2[num].collider);
 			num++;
 		}
-		((Behaviour)this).enabled = false;
+		enabled = false;
 	}
 
 	/// <summary>
@@ -59,11 +59,11 @@ public class EnemyTrigger : MonoBehaviour
 	public void OnTriggerEnter(Collider other)
 	{
 		EnemyTrigger enemyTrigger = this;
-		if (!(((Component)other).tag != "Player"))
+		if (!(other.tag != "Player"))
 		{
-			((Behaviour)script).enabled = (((Behaviour)this).enabled = (((Behaviour)lookScript).enabled = true));
+			script.enabled = enabled = lookScript.enabled = true;
 			script.pathFollow = false;
-			script.ship = ((Component)other).transform;
+			script.ship = other.transform;
 			script.shipInTrigger = true;
 			script.SpeedUp(1f);
 			enemyTrigger.StartShooting();
@@ -86,7 +86,7 @@ public class EnemyTrigger : MonoBehaviour
 	public void OnTriggerExit(Collider other)
 	{
 		EnemyTrigger enemyTrigger = this;
-		if (!(((Component)other).tag != "Player"))
+		if (!(other.tag != "Player"))
 		{
 			if (!script.pathfindOutsideTrigger)
 			{
@@ -107,7 +107,7 @@ public class EnemyTrigger : MonoBehaviour
 	{
 		if (shooting)
 		{
-			((MonoBehaviour)this).CancelInvoke("Shoot");
+			CancelInvoke("Shoot");
 		}
 		shooting = false;
 	}
@@ -116,7 +116,7 @@ public class EnemyTrigger : MonoBehaviour
 	{
 		if (!shooting)
 		{
-			((MonoBehaviour)this).InvokeRepeating("Shoot", reactionDelay, shootRate);
+			InvokeRepeating("Shoot", reactionDelay, shootRate);
 		}
 		shooting = true;
 	}
@@ -131,7 +131,7 @@ public class EnemyTrigger : MonoBehaviour
 
 	public void Disable()
 	{
-		((Behaviour)this).enabled = false;
+		enabled = false;
 	}
 
 	/// <summary>
@@ -142,7 +142,7 @@ public class EnemyTrigger : MonoBehaviour
 		EnemyTrigger enemyTrigger = this;
 		enemyTrigger.StopShooting();
 		enemyTrigger.Disable();
-		((Component)enemy).SendMessage("Disable");
+		enemy.SendMessage("Disable");
 	}
 
 	public void Main() {}

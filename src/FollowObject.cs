@@ -12,7 +12,7 @@ public class FollowObject : MonoBehaviour
 
 	public void Start()
 	{
-		myTransform = ((MonoBehaviour)this).transform;
+		myTransform = transform;
 	}
 
 	/// <summary>

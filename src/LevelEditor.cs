@@ -289,7 +289,7 @@ public class LevelEditor : MonoBehaviour
 
         GameObject tileIns = (GameObject)(Instantiate(tilePrefab));
         tileIns.name = x + "." + z;
-        tileIns.transform.Rotate(Vector3.up * (float)rotations[index] * 90);
+        tileIns.transform.Rotate(Vector3.up * rotations[index] * 90);
         tileIns.transform.position = new Vector3(x * tileSize, 0, (z * -1) * tileSize);
         // Tile codes start at 1, and material indices start at 0.
         tileIns.renderer.material = tileMaterials[tileData[index] - 1];

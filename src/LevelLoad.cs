@@ -40,14 +40,14 @@ public class LevelLoad : UnityEngine.MonoBehaviour
         // a flood-fill distance never reaches either.
         Manager.wall = level;
         Manager.space = level - 1;
-        Manager.tileSize = RuntimeServices.UnboxInt32(RuntimeServices.GetProperty(RuntimeServices.GetProperty(RuntimeServices.GetProperty(RuntimeServices.GetProperty(((UnityEngine.Component)this.wallPrefab).GetComponent(typeof(UnityEngine.MeshFilter)), "sharedMesh"), "bounds"), "size"), "x"));
+        Manager.tileSize = RuntimeServices.UnboxInt32(RuntimeServices.GetProperty(RuntimeServices.GetProperty(RuntimeServices.GetProperty(RuntimeServices.GetProperty(this.wallPrefab.GetComponent(typeof(UnityEngine.MeshFilter)), "sharedMesh"), "bounds"), "size"), "x"));
         Manager.tHalf = Manager.tileSize / 2;
         for (int index = 0; index < level; index++)
         {
             // Tile characters are offset by 32, so the space character is 0 (empty). Values 1 to
             // wallMaterials.Length are walls, and higher values index objectPrefabs.
             int tileData = Convert.ToInt32(mapData[2][index]) - 32;
-            if (!(tileData < 1) && !(tileData > ((System.Array)this.wallMaterials).Length))
+            if (!(tileData < 1) && !(tileData > this.wallMaterials.Length))
             {
                 Manager.levelBase[RuntimeServices.NormalizeArrayIndex(Manager.levelBase, index)] = Manager.wall;
             }
@@ -60,23 +60,20 @@ public class LevelLoad : UnityEngine.MonoBehaviour
                 // Each step of rotData is a 90 degree turn about Y.
                 int rotData = Convert.ToInt32(mapData[3][index]) - 32;
                 UnityEngine.Transform tileInstance;
-                if (!(tileData < 1) && !(tileData > ((System.Array)this.wallMaterials).Length))
+                if (!(tileData < 1) && !(tileData > this.wallMaterials.Length))
                 {
-                    tileInstance = (UnityEngine.Transform)UnityEngine.Object.Instantiate
-                                                              (
-                                                                  (UnityEngine.Object) this.
-                                                                      wallPrefab);
+                    tileInstance = (UnityEngine.Transform)UnityEngine.Object.Instantiate(this.wallPrefab);
                     ((UnityEngine.Component)tileInstance).renderer.material = this.wallMaterials[RuntimeServices.NormalizeArrayIndex(this.wallMaterials, tileData - 1)];
                     tileInstance.parent = levelHolder;
                 }
                 else
                 {
-                    tileInstance = (UnityEngine.Transform)UnityEngine.Object.Instantiate((UnityEngine.Object)this.objectPrefabs[RuntimeServices.NormalizeArrayIndex(this.objectPrefabs, tileData - ((System.Array)this.wallMaterials).Length - 1)]);
+                    tileInstance = (UnityEngine.Transform)UnityEngine.Object.Instantiate(this.objectPrefabs[RuntimeServices.NormalizeArrayIndex(this.objectPrefabs, tileData - this.wallMaterials.Length - 1)]);
                 }
-                tileInstance.Rotate(UnityEngine.Vector3.up * ((float)rotData) * ((float)90));
+                tileInstance.Rotate(UnityEngine.Vector3.up * rotData * 90);
                 // Row-major placement. For example, with w=10 and tileSize=4, index 23 goes to
                 // x=3*4=12, z=-2*4=-8.
-                tileInstance.position = new UnityEngine.Vector3((float)(index % Manager.w * Manager.tileSize), (float)0, (float)(-index / Manager.w * Manager.tileSize));
+                tileInstance.position = new UnityEngine.Vector3(index % Manager.w * Manager.tileSize, 0, -index / Manager.w * Manager.tileSize);
             }
         }
         // The four orthogonal steps come first, so a 4-way search can use just dir[0..3].

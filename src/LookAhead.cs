@@ -30,10 +30,10 @@ public class LookAhead : MonoBehaviour
 	public void Start()
 	{
 		numPoints = 0;
-		if (((MonoBehaviour)this).transform.childCount > 0)
+		if (transform.childCount > 0)
 		{
-			lookPoints = new Transform[((MonoBehaviour)this).transform.childCount];
-			IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(((MonoBehaviour)this).GetComponentsInChildren(typeof(Transform)));
+			lookPoints = new Transform[transform.childCount];
+			IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(GetComponentsInChildren(typeof(Transform)));
 			while (enumerator.MoveNext())
 			{
 				object current = enumerator.Current;
@@ -65,7 +65,7 @@ public class LookAhead : MonoBehaviour
 		int num = 0;
 		while (num < numPoints)
 		{
-			if (Physics.Raycast(lookPoints[num].position + Vector3.up, -Vector3.up, out hit, 4f, (int)layerMask))
+			if (Physics.Raycast(lookPoints[num].position + Vector3.up, -Vector3.up, out hit, 4f, layerMask))
 			{
 				Texture2D texture = (Texture2D)hit.collider.renderer.material.mainTexture;
 				// A texture not in ARGB32 ends this frame's checks without marking the way
@@ -77,10 +77,10 @@ public class LookAhead : MonoBehaviour
 				Vector2 textureCoord = hit.textureCoord;
 				if (texture.GetPixel((int)(textureCoord.x * texture.width), (int)(textureCoord.y * texture.height)).a != 0f)
 				{
-					((MonoBehaviour)this).SendMessage("SlowDown", 2);
+					SendMessage("SlowDown", 2);
 					if (doPathfinding)
 					{
-						((MonoBehaviour)this).SendMessage("FindPath");
+						SendMessage("FindPath");
 					}
 					blocked = true;
 					return;
@@ -93,13 +93,13 @@ public class LookAhead : MonoBehaviour
 		if (blocked)
 		{
 			blocked = false;
-			((MonoBehaviour)this).SendMessage("SpeedUp", 1);
+			SendMessage("SpeedUp", 1);
 		}
 	}
 
 	public void Disable()
 	{
-		((Behaviour)this).enabled = false;
+		enabled = false;
 	}
 
 	public void Main() {}

@@ -56,7 +56,7 @@ public class Manager : UnityEngine.MonoBehaviour
     public virtual System.Collections.IEnumerator MakeNewShip(float delay)
     {
         yield return new WaitForSeconds(delay);
-        UnityEngine.Object.Instantiate((UnityEngine.Object)this.shipPrefab, Manager.startPosition, UnityEngine.Quaternion.identity);
+        UnityEngine.Object.Instantiate(this.shipPrefab, Manager.startPosition, UnityEngine.Quaternion.identity);
         yield break;
     }
 
@@ -85,7 +85,7 @@ public class Manager : UnityEngine.MonoBehaviour
     {
         int from = this.MapPosition(objectWorldPos);
         int goal = this.MapPosition(targetWorldPos);
-        for (int li = 0; li < ((System.Array)Manager.level).Length; ++li)
+        for (int li = 0; li < Manager.level.Length; ++li)
         {
             // Resets the working grid from the base so distances from an earlier call don't leak
             // in.
@@ -149,7 +149,7 @@ public class Manager : UnityEngine.MonoBehaviour
         // cellCount is at least 1 when any neighbour is below wall; Random.Range with int bounds
         // excludes the max.
         int closest = this.cells[RuntimeServices.NormalizeArrayIndex(this.cells, UnityEngine.Random.Range(0, cellCount))];
-        return new UnityEngine.Vector3((float)(closest % Manager.w * Manager.tileSize), (float)0, (float)(-closest / Manager.w * Manager.tileSize));
+        return new UnityEngine.Vector3(closest % Manager.w * Manager.tileSize, 0, -closest / Manager.w * Manager.tileSize);
     }
 
     public virtual void Main()

@@ -31,9 +31,9 @@ public class RaycastCheck : MonoBehaviour
 	public void Start()
 	{
 		numPoints = 0;
-		if (((MonoBehaviour)this).transform.childCount > 0)
+		if (transform.childCount > 0)
 		{
-			Component[] transforms = ((MonoBehaviour)this).GetComponentsInChildren(typeof(Transform));
+			Component[] transforms = GetComponentsInChildren(typeof(Transform));
 			raycastPoints = new Transform[transforms.Length];
 			IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(transforms);
 			while (enumerator.MoveNext())
@@ -62,7 +62,7 @@ public class RaycastCheck : MonoBehaviour
 		{
 			numPoints = 1;
 			raycastPoints = new Transform[1];
-			raycastPoints[0] = ((MonoBehaviour)this).transform;
+			raycastPoints[0] = transform;
 		}
 	}
 
@@ -98,7 +98,7 @@ public class RaycastCheck : MonoBehaviour
 		int num = 0;
 		while (num < numPoints)
 		{
-			if (Physics.Raycast(raycastPoints[num].position + Vector3.up, -Vector3.up, out hit, 4f, (int)layerMask))
+			if (Physics.Raycast(raycastPoints[num].position + Vector3.up, -Vector3.up, out hit, 4f, layerMask))
 			{
 				Texture2D texture = (Texture2D)hit.collider.renderer.material.mainTexture;
 				// A texture not in ARGB32 stops every remaining probe, so such a surface is never
@@ -112,7 +112,7 @@ public class RaycastCheck : MonoBehaviour
 				// column 128.
 				if (texture.GetPixel((int)(textureCoord.x * texture.width), (int)(textureCoord.y * texture.height)).a != 0f)
 				{
-					((MonoBehaviour)this).SendMessage("OnCollisionEnter", hit.collider);
+					SendMessage("OnCollisionEnter", hit.collider);
 					break;
 				}
 			}

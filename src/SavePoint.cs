@@ -11,7 +11,7 @@ public class SavePoint : MonoBehaviour
 		// touch.
 		if (!(Manager.previousPoint == gameObject))
 		{
-			((MonoBehaviour)this).audio.Play();
+			audio.Play();
 			if ((bool)Manager.previousPoint)
 			{
 				// The previous checkpoint returns to dark red and this one turns white to show
@@ -20,8 +20,8 @@ public class SavePoint : MonoBehaviour
 			}
 			Manager.previousPoint = gameObject;
 			// Later respawns are placed at this position.
-			Manager.startPosition = ((MonoBehaviour)this).transform.position;
-			((MonoBehaviour)this).renderer.material.color = Color.white;
+			Manager.startPosition = transform.position;
+			renderer.material.color = Color.white;
 		}
 	}
 

@@ -35,11 +35,11 @@ public class ShipControl : MonoBehaviour
 
 	public void Start()
 	{
-		myTransform = ((MonoBehaviour)this).transform;
-		myRigidbody = ((MonoBehaviour)this).rigidbody;
+		myTransform = transform;
+		myRigidbody = rigidbody;
 		// The spawn position counts as the first checkpoint until a SavePoint replaces it.
-		Manager.startPosition = ((MonoBehaviour)this).transform.position;
-		GameObject[] gameObjectArray = (GameObject[])GameObject.FindGameObjectsWithTag("MainCamera");
+		Manager.startPosition = transform.position;
+		GameObject[] gameObjectArray = GameObject.FindGameObjectsWithTag("MainCamera");
 		int num = 0;
 		GameObject[] gameObjectArray2 = gameObjectArray;
 		int length = gameObjectArray2.Length;
@@ -48,7 +48,7 @@ public class ShipControl : MonoBehaviour
 			// Every object tagged MainCamera must carry FollowObject, or this cast leaves null and
 			// the next line throws.
 			FollowObject followObject = (FollowObject)gameObjectArray2[num].GetComponent(typeof(FollowObject));
-			followObject.objectToFollow = ((MonoBehaviour)this).transform;
+			followObject.objectToFollow = transform;
 			num++;
 		}
 	}
@@ -72,10 +72,10 @@ public class ShipControl : MonoBehaviour
 		myTransform.Rotate(Vector3.up * (Input.GetAxis("Horizontal") * rotateSpeed * Time.deltaTime));
 		if (Input.GetButton("Thrust"))
 		{
-			((MonoBehaviour)this).audio.volume = 1f;
+			audio.volume = 1f;
 			// This compares squared speed with maxVelocity, so the default 150 stops thrust near
 			// speed 12.2, not 150.
-			if ((double)myRigidbody.velocity.sqrMagnitude < maxVelocity)
+			if (myRigidbody.velocity.sqrMagnitude < maxVelocity)
 			{
 				// Force shrinks as speed rises; example: thrustSpeed 40 at speed 10 pushes with
 				// 30.
@@ -84,7 +84,7 @@ public class ShipControl : MonoBehaviour
 		}
 		else
 		{
-			((MonoBehaviour)this).audio.volume = 0f;
+			audio.volume = 0f;
 		}
 	}
 
@@ -96,7 +96,7 @@ public class ShipControl : MonoBehaviour
 		gameObject.rigidbody.velocity = myRigidbody.velocity;
 		gameObject.rigidbody.AddRelativeForce(Vector3.forward * bulletSpeed);
 		// Keeps the new bullet from hitting the ship that fired it.
-		Physics.IgnoreCollision((Collider)gameObject.collider, (Collider)((MonoBehaviour)this).collider);
+		Physics.IgnoreCollision(gameObject.collider, collider);
 	}
 
 	/// <summary>
@@ -110,17 +110,17 @@ public class ShipControl : MonoBehaviour
 			blowingUp = true;
 			// Triggers get OnTriggerExit sent by hand, since destroying the ship would not send
 			// it, leaving enemies chasing it.
-			GameObject[] gameObjectArray = (GameObject[])GameObject.FindGameObjectsWithTag("trigger");
+			GameObject[] gameObjectArray = GameObject.FindGameObjectsWithTag("trigger");
 			int num = 0;
 			GameObject[] gameObjectArray2 = gameObjectArray;
 			int length = gameObjectArray2.Length;
 			while (num < length)
 			{
-				gameObjectArray2[num].SendMessage("OnTriggerExit", ((MonoBehaviour)this).collider, SendMessageOptions.DontRequireReceiver);
+				gameObjectArray2[num].SendMessage("OnTriggerExit", collider, SendMessageOptions.DontRequireReceiver);
 				num++;
 			}
 			Object.Destroy(gameObject);
-			Object.Instantiate(explosion, ((MonoBehaviour)this).transform.position, Quaternion.identity);
+			Object.Instantiate(explosion, transform.position, Quaternion.identity);
 			// The coroutine runs on Manager because this object is destroyed above and could not
 			// host it.
 			Manager.use.StartCoroutine(Manager.use.MakeNewShip(respawnDelay));

@@ -20,13 +20,13 @@ public class ShootBullet : MonoBehaviour
 		GameObject gameObject = (GameObject)Object.Instantiate(bullet, bulletPosition, bulletRotation);
 		gameObject.rigidbody.AddRelativeForce(Vector3.forward * bulletSpeed);
 		// Bullets pass through every enemy present now, so enemies never hit each other.
-		GameObject[] gameObjectArray = (GameObject[])GameObject.FindGameObjectsWithTag("enemy");
+		GameObject[] gameObjectArray = GameObject.FindGameObjectsWithTag("enemy");
 		int num = 0;
 		GameObject[] gameObjectArray2 = gameObjectArray;
 		int length = gameObjectArray2.Length;
 		while (num < length)
 		{
-			Physics.IgnoreCollision((Collider)gameObject.collider, (Collider)gameObjectArray2[num].collider);
+			Physics.IgnoreCollision(gameObject.collider, gameObjectArray2[num].collider);
 			num++;
 		}
 	}

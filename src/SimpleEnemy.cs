@@ -29,19 +29,19 @@ public class SimpleEnemy : MonoBehaviour
 	/// </summary>
 	public void Start()
 	{
-		myTransform = ((MonoBehaviour)this).transform;
-		GameObject[] gameObjectArray = (GameObject[])GameObject.FindGameObjectsWithTag("trigger");
+		myTransform = transform;
+		GameObject[] gameObjectArray = GameObject.FindGameObjectsWithTag("trigger");
 		int num = 0;
 		GameObject[] gameObjectArray2 = gameObjectArray;
 		int length = gameObjectArray2.Length;
 		while (num < length)
 		{
-			Physics.IgnoreCollision((Collider)((MonoBehaviour)this).collider, (Collider)gameObjectArray2[num].collider);
+			Physics.IgnoreCollision(collider, gameObjectArray2[num].collider);
 			num++;
 		}
-		myTrigger = (SimpleEnemyTrigger)Object.Instantiate(trigger, ((MonoBehaviour)this).transform.position, ((MonoBehaviour)this).transform.rotation);
+		myTrigger = (SimpleEnemyTrigger)Object.Instantiate(trigger, transform.position, transform.rotation);
 		myTrigger.enemy = myTransform;
-		((Behaviour)this).enabled = false;
+		enabled = false;
 	}
 
 	/// <summary>
@@ -65,7 +65,7 @@ public class SimpleEnemy : MonoBehaviour
 		if (!exploding)
 		{
 			exploding = true;
-			Object.Instantiate(explosion, ((MonoBehaviour)this).transform.position, ((MonoBehaviour)this).transform.rotation);
+			Object.Instantiate(explosion, transform.position, transform.rotation);
 			Object.Destroy(gameObject);
 			Object.Destroy(myTrigger.gameObject);
 		}

@@ -14,18 +14,18 @@ public class SimpleEnemyTrigger : MonoBehaviour
 
 	public void Start()
 	{
-		myTransform = ((MonoBehaviour)this).transform;
-		script = (SimpleEnemy)((Component)enemy).GetComponent(typeof(SimpleEnemy));
-		GameObject[] gameObjectArray = (GameObject[])GameObject.FindGameObjectsWithTag("enemy");
+		myTransform = transform;
+		script = (SimpleEnemy)enemy.GetComponent(typeof(SimpleEnemy));
+		GameObject[] gameObjectArray = GameObject.FindGameObjectsWithTag("enemy");
 		int num = 0;
 		GameObject[] gameObjectArray2 = gameObjectArray;
 		int length = gameObjectArray2.Length;
 		while (num < length)
 		{
-			Physics.IgnoreCollision((Collider)((MonoBehaviour)this).collider, (Collider)gameObjectArray2[num].collider);
+			Physics.IgnoreCollision(collider, gameObjectArray2[num].collider);
 			num++;
 		}
-		((Behaviour)this).enabled = false;
+		enabled = false;
 	}
 
 	/// <summary>
@@ -33,10 +33,10 @@ public class SimpleEnemyTrigger : MonoBehaviour
 	/// </summary>
 	public void OnTriggerEnter(Collider other)
 	{
-		if (!(((Component)other).tag != "Player"))
+		if (!(other.tag != "Player"))
 		{
-			((Behaviour)script).enabled = (((Behaviour)this).enabled = true);
-			script.ship = ((Component)other).transform;
+			script.enabled = enabled = true;
+			script.ship = other.transform;
 		}
 	}
 
@@ -53,9 +53,9 @@ public class SimpleEnemyTrigger : MonoBehaviour
 	/// </summary>
 	public void OnTriggerExit(Collider other)
 	{
-		if (!(((Component)other).tag != "Player"))
+		if (!(other.tag != "Player"))
 		{
-			((Behaviour)script).enabled = (((Behaviour)this).enabled = false);
+			script.enabled = enabled = false;
 		}
 	}
 

@@ -26,7 +26,7 @@ public class Turret : MonoBehaviour
 			{
 				blowingUp = true;
 				Object.Destroy(gameObject);
-				Object.Instantiate(explosion, ((MonoBehaviour)this).transform.position, Quaternion.identity);
+				Object.Instantiate(explosion, transform.position, Quaternion.identity);
 			}
 		}
 	}

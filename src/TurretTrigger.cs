@@ -27,15 +27,15 @@ public class TurretTrigger : UnityEngine.MonoBehaviour
 
     public virtual void Start()
     {
-        this.turret = ((UnityEngine.Component)this).transform.parent;
-        this.shootScript = (ShootBullet)((UnityEngine.Component)this).GetComponent(typeof(ShootBullet));
+        this.turret = this.transform.parent;
+        this.shootScript = (ShootBullet)this.GetComponent(typeof(ShootBullet));
     }
 
     public virtual void OnTriggerEnter(UnityEngine.Collider other)
     {
         // The flag stops a second InvokeRepeating from stacking on re-entry, which would double
         // the fire rate.
-        if (this.shooting || @other.tag != "Player")
+        if (this.shooting || other.tag != "Player")
             return;
         this.shooting = true;
         this.InvokeRepeating("Shoot", 0.01F, this.shootRate);
@@ -44,9 +44,9 @@ public class TurretTrigger : UnityEngine.MonoBehaviour
     public virtual void OnTriggerStay(UnityEngine.Collider other)
     {
         // Runs every physics step for any collider inside; only the player is aimed at.
-        if (@other.tag != "Player")
+        if (other.tag != "Player")
             return;
-        UnityEngine.Quaternion targetRotation = UnityEngine.Quaternion.LookRotation(@other.transform.position - this.turret.position);
+        UnityEngine.Quaternion targetRotation = UnityEngine.Quaternion.LookRotation(other.transform.position - this.turret.position);
         // Eases toward the target instead of snapping; a higher rotateSpeed turns faster.
         this.turret.rotation = UnityEngine.Quaternion.Slerp(this.turret.rotation, targetRotation, UnityEngine.Time.deltaTime * this.rotateSpeed);
     }
@@ -54,7 +54,7 @@ public class TurretTrigger : UnityEngine.MonoBehaviour
     public virtual void OnTriggerExit(UnityEngine.Collider other)
     {
         // Only the player's exit cancels firing that was started.
-        if (!this.shooting || @other.tag != "Player")
+        if (!this.shooting || other.tag != "Player")
             return;
         this.CancelInvoke("Shoot");
         this.shooting = false;
@@ -63,7 +63,7 @@ public class TurretTrigger : UnityEngine.MonoBehaviour
     public virtual void Shoot()
     {
         // Spawns 4 units ahead of the turret along its facing.
-        this.shootScript.Shoot(this.turret.position + this.turret.forward * ((float)4), this.turret.rotation);
+        this.shootScript.Shoot(this.turret.position + this.turret.forward * 4, this.turret.rotation);
     }
 
     public virtual void Main()
