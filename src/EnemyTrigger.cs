@@ -59,7 +59,7 @@ public class EnemyTrigger : MonoBehaviour
 	public void OnTriggerEnter(Collider other)
 	{
 		EnemyTrigger enemyTrigger = this;
-		if (!(other.tag != "Player"))
+		if (other.tag == "Player")
 		{
 			script.enabled = enabled = lookScript.enabled = true;
 			script.pathFollow = false;
@@ -86,7 +86,7 @@ public class EnemyTrigger : MonoBehaviour
 	public void OnTriggerExit(Collider other)
 	{
 		EnemyTrigger enemyTrigger = this;
-		if (!(other.tag != "Player"))
+		if (other.tag == "Player")
 		{
 			if (!script.pathfindOutsideTrigger)
 			{

@@ -47,7 +47,7 @@ public class LevelLoad : UnityEngine.MonoBehaviour
             // Tile characters are offset by 32, so the space character is 0 (empty). Values 1 to
             // wallMaterials.Length are walls, and higher values index objectPrefabs.
             int tileData = Convert.ToInt32(mapData[2][index]) - 32;
-            if (!(tileData < 1) && !(tileData > this.wallMaterials.Length))
+            if (tileData >= 1 && tileData <= this.wallMaterials.Length)
             {
                 Manager.levelBase[RuntimeServices.NormalizeArrayIndex(Manager.levelBase, index)] = Manager.wall;
             }
@@ -60,7 +60,7 @@ public class LevelLoad : UnityEngine.MonoBehaviour
                 // Each step of rotData is a 90 degree turn about Y.
                 int rotData = Convert.ToInt32(mapData[3][index]) - 32;
                 UnityEngine.Transform tileInstance;
-                if (!(tileData < 1) && !(tileData > this.wallMaterials.Length))
+                if (tileData >= 1 && tileData <= this.wallMaterials.Length)
                 {
                     tileInstance = (UnityEngine.Transform)UnityEngine.Object.Instantiate(this.wallPrefab);
                     ((UnityEngine.Component)tileInstance).renderer.material = this.wallMaterials[RuntimeServices.NormalizeArrayIndex(this.wallMaterials, tileData - 1)];

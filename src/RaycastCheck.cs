@@ -82,7 +82,7 @@ public class RaycastCheck : MonoBehaviour
 	public void OnTriggerStay(Collider other)
 	{
 		RaycastCheck raycastCheck = this;
-		if (!(check == Time.time) && !checkInUpdate)
+		if (check != Time.time && !checkInUpdate)
 		{
 			check = Time.time;
 			raycastCheck.Check();

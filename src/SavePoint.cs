@@ -9,7 +9,7 @@ public class SavePoint : MonoBehaviour
 	{
 		// Entering the current checkpoint again does nothing, so its sound plays only on the first
 		// touch.
-		if (!(Manager.previousPoint == gameObject))
+		if (Manager.previousPoint != gameObject)
 		{
 			audio.Play();
 			if ((bool)Manager.previousPoint)

@@ -33,7 +33,7 @@ public class SimpleEnemyTrigger : MonoBehaviour
 	/// </summary>
 	public void OnTriggerEnter(Collider other)
 	{
-		if (!(other.tag != "Player"))
+		if (other.tag == "Player")
 		{
 			script.enabled = enabled = true;
 			script.ship = other.transform;
@@ -53,7 +53,7 @@ public class SimpleEnemyTrigger : MonoBehaviour
 	/// </summary>
 	public void OnTriggerExit(Collider other)
 	{
-		if (!(other.tag != "Player"))
+		if (other.tag == "Player")
 		{
 			script.enabled = enabled = false;
 		}
