@@ -89,7 +89,6 @@ public class Enemy : MonoBehaviour
 	/// </summary>
 	public void Update()
 	{
-		Enemy enemy = this;
 		myTransform.rotation = Quaternion.Slerp(myTransform.rotation, wantedRotation, Time.deltaTime * rotateSpeed);
 		speedIndex += acceleration * rate * Time.deltaTime;
 		speedIndex = Mathf.Clamp01(speedIndex);
@@ -110,7 +109,7 @@ public class Enemy : MonoBehaviour
 		myTransform.Translate(Vector3.forward * thisDistance);
 		if (pathFollow)
 		{
-			enemy.PathFollow();
+			PathFollow();
 		}
 	}
 
@@ -155,7 +154,6 @@ public class Enemy : MonoBehaviour
 	/// </summary>
 	public void FindPath()
 	{
-		Enemy enemy = this;
 		if ((bool)ship && !pathFollow)
 		{
 			pathFollow = true;
@@ -164,7 +162,7 @@ public class Enemy : MonoBehaviour
 			{
 				myTrigger.StopShooting();
 			}
-			enemy.GetPathPoint();
+			GetPathPoint();
 		}
 	}
 
@@ -174,13 +172,12 @@ public class Enemy : MonoBehaviour
 	/// </summary>
 	public void PathFollow()
 	{
-		Enemy enemy = this;
 		distanceTraveled += thisDistance;
 		if (!(distanceTraveled < distanceToPoint))
 		{
 			if ((thisStep += 1) < pathSteps || pathfindOutsideTrigger)
 			{
-				enemy.GetPathPoint();
+				GetPathPoint();
 				return;
 			}
 			// Returns to direct chasing and shooting only if the player is still in the zone;

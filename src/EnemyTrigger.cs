@@ -58,7 +58,6 @@ public class EnemyTrigger : MonoBehaviour
 	/// </summary>
 	public void OnTriggerEnter(Collider other)
 	{
-		EnemyTrigger enemyTrigger = this;
 		if (other.tag == "Player")
 		{
 			script.enabled = enabled = lookScript.enabled = true;
@@ -66,7 +65,7 @@ public class EnemyTrigger : MonoBehaviour
 			script.ship = other.transform;
 			script.shipInTrigger = true;
 			script.SpeedUp(1f);
-			enemyTrigger.StartShooting();
+			StartShooting();
 		}
 	}
 
@@ -85,7 +84,6 @@ public class EnemyTrigger : MonoBehaviour
 	/// </summary>
 	public void OnTriggerExit(Collider other)
 	{
-		EnemyTrigger enemyTrigger = this;
 		if (other.tag == "Player")
 		{
 			if (!script.pathfindOutsideTrigger)
@@ -95,7 +93,7 @@ public class EnemyTrigger : MonoBehaviour
 			script.pathFollow = false;
 			script.shipInTrigger = false;
 			script.SlowDown(0.5f);
-			enemyTrigger.StopShooting();
+			StopShooting();
 		}
 	}
 
@@ -139,9 +137,8 @@ public class EnemyTrigger : MonoBehaviour
 	/// </summary>
 	public void ShutDown()
 	{
-		EnemyTrigger enemyTrigger = this;
-		enemyTrigger.StopShooting();
-		enemyTrigger.Disable();
+		StopShooting();
+		Disable();
 		enemy.SendMessage("Disable");
 	}
 

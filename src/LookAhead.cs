@@ -43,8 +43,7 @@ public class LookAhead : MonoBehaviour
 					object obj2 = RuntimeServices.GetProperty(obj, "renderer");
 					lookPoints[(numPoints += 1) - 1] = (Transform)RuntimeServices.Coerce(current, typeof(Transform));
 					UnityRuntimeServices.Update(enumerator, current);
-					bool value = false;
-					RuntimeServices.SetProperty(obj2, "enabled", value);
+					RuntimeServices.SetProperty(obj2, "enabled", false);
 					UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[]
 					{
 						new UnityRuntimeServices.MemberValueTypeChange(obj, "renderer", obj2),

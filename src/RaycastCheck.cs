@@ -45,8 +45,7 @@ public class RaycastCheck : MonoBehaviour
 					object obj2 = RuntimeServices.GetProperty(obj, "renderer");
 					raycastPoints[(numPoints += 1) - 1] = (Transform)RuntimeServices.Coerce(current, typeof(Transform));
 					UnityRuntimeServices.Update(enumerator, current);
-					bool value = false;
-					RuntimeServices.SetProperty(obj2, "enabled", value);
+					RuntimeServices.SetProperty(obj2, "enabled", false);
 					UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[]
 					{
 						new UnityRuntimeServices.MemberValueTypeChange(obj, "renderer", obj2),
@@ -68,10 +67,9 @@ public class RaycastCheck : MonoBehaviour
 
 	public void Update()
 	{
-		RaycastCheck raycastCheck = this;
 		if (checkInUpdate)
 		{
-			raycastCheck.Check();
+			Check();
 		}
 	}
 
@@ -81,11 +79,10 @@ public class RaycastCheck : MonoBehaviour
 	/// </summary>
 	public void OnTriggerStay(Collider other)
 	{
-		RaycastCheck raycastCheck = this;
 		if (check != Time.time && !checkInUpdate)
 		{
 			check = Time.time;
-			raycastCheck.Check();
+			Check();
 		}
 	}
 
