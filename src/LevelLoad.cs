@@ -30,8 +30,8 @@ public class LevelLoad : UnityEngine.MonoBehaviour
         // Any other header leaves the level empty and the static grid unset.
         if (mapData[0] != "2DShooter level file")
             return;
-        string[] playerPosition = mapData[1].Split(new[] { ","[0] });
-        Manager.w = UnityBuiltins.parseInt(playerPosition[0]) + UnityBuiltins.parseInt(playerPosition[2]) * 2;
+        string[] sizes = mapData[1].Split(new[] { ","[0] });
+        Manager.w = UnityBuiltins.parseInt(sizes[0]) + UnityBuiltins.parseInt(sizes[2]) * 2;
         int level = mapData[2].Length;
         Manager.levelBase = new int[level];
         Manager.level = new int[level];

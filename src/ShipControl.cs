@@ -92,11 +92,11 @@ public class ShipControl : MonoBehaviour
 	{
 		// Spawned 1.7 units ahead of the ship and given the ship's velocity, so the shot never
 		// lags behind a moving ship.
-		GameObject gameObject = (GameObject)Object.Instantiate(bullet, myTransform.position + myTransform.forward * 1.7f, myTransform.rotation);
-		gameObject.rigidbody.velocity = myRigidbody.velocity;
-		gameObject.rigidbody.AddRelativeForce(Vector3.forward * bulletSpeed);
+		GameObject newBullet = (GameObject)Object.Instantiate(bullet, myTransform.position + myTransform.forward * 1.7f, myTransform.rotation);
+		newBullet.rigidbody.velocity = myRigidbody.velocity;
+		newBullet.rigidbody.AddRelativeForce(Vector3.forward * bulletSpeed);
 		// Keeps the new bullet from hitting the ship that fired it.
-		Physics.IgnoreCollision(gameObject.collider, collider);
+		Physics.IgnoreCollision(newBullet.collider, collider);
 	}
 
 	/// <summary>

@@ -17,8 +17,8 @@ public class ShootBullet : MonoBehaviour
 	/// </summary>
 	public void Shoot(Vector3 bulletPosition, Quaternion bulletRotation)
 	{
-		GameObject gameObject = (GameObject)Object.Instantiate(bullet, bulletPosition, bulletRotation);
-		gameObject.rigidbody.AddRelativeForce(Vector3.forward * bulletSpeed);
+		GameObject newBullet = (GameObject)Object.Instantiate(bullet, bulletPosition, bulletRotation);
+		newBullet.rigidbody.AddRelativeForce(Vector3.forward * bulletSpeed);
 		// Bullets pass through every enemy present now, so enemies never hit each other.
 		GameObject[] gameObjectArray = GameObject.FindGameObjectsWithTag("enemy");
 		int num = 0;
@@ -26,7 +26,7 @@ public class ShootBullet : MonoBehaviour
 		int length = gameObjectArray2.Length;
 		while (num < length)
 		{
-			Physics.IgnoreCollision(gameObject.collider, gameObjectArray2[num].collider);
+			Physics.IgnoreCollision(newBullet.collider, gameObjectArray2[num].collider);
 			num++;
 		}
 	}
