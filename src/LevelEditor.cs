@@ -215,7 +215,7 @@ public class LevelEditor : MonoBehaviour
         if (loc.outOfBounds) return;
 
         int index = loc.index;
-        if (EditorGUI.whichTile == 0)//if wall
+        if (EditorGUI.whichTile == (int)iconType.wall)
         {
             // An existing wall of any shape counts as already placed.
             if (CheckWallCell(index)) return;
@@ -236,7 +236,7 @@ public class LevelEditor : MonoBehaviour
             if (tileData[index] == thisTile) return; //ignore if this tile already exists
 
             // Only one ship is allowed.
-            if (EditorGUI.whichTile == 1 && shipPlaced) return;
+            if (EditorGUI.whichTile == (int)iconType.ship && shipPlaced) return;
 
             EraseAndSet(loc.x, loc.z, index, thisTile);         
         }
@@ -263,7 +263,7 @@ public class LevelEditor : MonoBehaviour
         PutTile(x, z, index);
 
         //set ship flag to true
-        if (EditorGUI.whichTile == 1) shipPlaced = true; 
+        if (EditorGUI.whichTile == (int)iconType.ship) shipPlaced = true; 
     }
 
     public void DeleteTile(int x, int z, int index)
