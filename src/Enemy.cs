@@ -92,10 +92,10 @@ public class Enemy : MonoBehaviour
 		myTransform.rotation = Quaternion.Slerp(myTransform.rotation, wantedRotation, Time.deltaTime * rotateSpeed);
 		speedIndex += acceleration * rate * Time.deltaTime;
 		speedIndex = Mathf.Clamp01(speedIndex);
-		float num = Mathf.Lerp(0f, moveSpeed, speedIndex);
+		float speed = Mathf.Lerp(0f, moveSpeed, speedIndex);
 		// Once fully stopped with no target, the trigger stops firing and everything goes back to
 		// sleep.
-		if (num == 0f && !ship)
+		if (speed == 0f && !ship)
 		{
 			myTrigger.ShutDown();
 		}
@@ -105,7 +105,7 @@ public class Enemy : MonoBehaviour
 		}
 		// thisDistance is kept so PathFollow can total how far the enemy moved toward the current
 		// waypoint.
-		thisDistance = num * Time.deltaTime;
+		thisDistance = speed * Time.deltaTime;
 		myTransform.Translate(Vector3.forward * thisDistance);
 		if (pathFollow)
 		{
