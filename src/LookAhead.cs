@@ -25,15 +25,17 @@ public class LookAhead : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Collects children named "LookPoint" as forward probes and hides their renderers.
+	/// Collects children named "LookPoint", at any depth, as forward probes and hides their
+	/// renderers; the array is sized to every transform below, so numPoints never exceeds it.
 	/// </summary>
 	public void Start()
 	{
 		numPoints = 0;
 		if (transform.childCount > 0)
 		{
-			lookPoints = new Transform[transform.childCount];
-			IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(GetComponentsInChildren(typeof(Transform)));
+			Component[] transforms = GetComponentsInChildren(typeof(Transform));
+			lookPoints = new Transform[transforms.Length];
+			IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(transforms);
 			while (enumerator.MoveNext())
 			{
 				object current = enumerator.Current;
