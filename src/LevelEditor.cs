@@ -103,7 +103,6 @@ public class LevelEditor : MonoBehaviour
 
         if (loadLevel)
         {
-            if (tileLine == null) return;
             for(int i=0; i<totalSize; i  ++)
             {
                 // Each cell is stored as one char offset by 32, so code 33 reads back as tile 1.
@@ -431,7 +430,6 @@ public class LevelEditor : MonoBehaviour
             // Each grid line holds a character for every cell, the borders included.
             int cells = (levelSizeW + sideBorder * 2) * (levelSizeL + topBorder * 2);
             if (tileLine == null || rotationLine == null || tileLine.Length < cells || rotationLine.Length < cells) throw new Exception("Invalid data");
-            file.Close();
             
         }
         catch (Exception)
